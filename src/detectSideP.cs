@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class detectSideP : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Set once in Start from colorPlayer.detectRigh. The Y angle is 0 when it is false and 180
+        // when it is true.
+        if (!colorPlayer.detectRigh)
+        {
+           transform.localEulerAngles = new Vector3(transform.position.x, 0, transform.position.z);
+        }
+        else 
+        {
+            transform.localEulerAngles = new Vector3(transform.position.x, 180, transform.position.z);
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
