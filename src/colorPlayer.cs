@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class colorPlayer : MonoBehaviour
+{
+    public static bool detectRigh;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class deleteManiqui : MonoBehaviour
+{
+    public static bool thePlayerSurvive;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class managerStoreSkin : MonoBehaviour
+{
+    public static GameObject confimWin;
+    public static GameObject uCantBuy;
+}

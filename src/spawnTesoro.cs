@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class spawnTesoro : MonoBehaviour
+{
+    public static bool ready;
+}
