@@ -138,7 +138,7 @@ public static class Program
                     throw new ArgumentException("unknown command");
             }
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException)
+        catch (Exception e)
         {
             Console.WriteLine("cannot run '" + command + "': " + e.Message);
             return;
