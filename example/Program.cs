@@ -53,7 +53,7 @@ public static class Program
         Place<DetectLongHoleCorner>("cornerDetector");
         var same = Place<detectedSameA>("heightFollower");
         same.speedT = 0.4f;
-        Place<detectSideP>("side");
+        Place<detectSideP>("side").transform.position = new Vector3(3, 1, 0);
         Place<dimondCount>("diamondPickup").diamondUp = new GameObject("diamondUp");
         var platform = Place<fall>("platform");
         platform.rb1 = platform.gameObject.AddComponent<Rigidbody2D>();

@@ -303,8 +303,8 @@ public class GameTests
     [Fact]
     public void SideFacesRightOrLeftFromThePlayersColorSide()
     {
-        Assert.Equal(0, Find<detectSideP>().transform.localEulerAngles.y);
+        Assert.Equal(new Vector3(0, 0, 0), Find<detectSideP>().transform.localEulerAngles);
         Run("set colorPlayer.detectRigh true", "click gameManagerMt.restarSc");
-        Assert.Equal(180, Find<detectSideP>().transform.localEulerAngles.y);
+        Assert.Equal(new Vector3(0, 180, 0), Find<detectSideP>().transform.localEulerAngles);
     }
 }
