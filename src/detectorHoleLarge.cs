@@ -18,8 +18,8 @@ public class detectorHoleLarge : MonoBehaviour
         // While isLarge stays true, a newGround copy is spawned at position every frame.
         if (isLarge)
         {
-            Instantiate(newGround, position.position, position.rotation);
-            newGround.transform.SetParent(parentO.transform);
+            GameObject ground = Instantiate(newGround, position.position, position.rotation);
+            ground.transform.SetParent(parentO.transform);
         }
 
     }

@@ -262,9 +262,11 @@ public class GameTests
             Run("OnTriggerEnter2D detectingHole " + tag);
             Assert.True(hole.normalGround.activeSelf);
         }
-        int Copies() => Engine.objects.Count(o => o.name == "newGround(Clone)");
+        var large = Find<detectorHoleLarge>();
+        int Copies() => Engine.objects.Count(o => o.name == "newGround(Clone)" && o.transform.parent == large.parentO.transform);
         Run("OnTriggerEnter2D detectorHoleLarge Hole", "wait 0.3");
         Assert.Equal(4, Copies());
+        Assert.Null(large.newGround.transform.parent);
         Run("OnTriggerEnter2D detectorHoleLarge Ground", "wait 0.3");
         Assert.Equal(4, Copies());
     }
