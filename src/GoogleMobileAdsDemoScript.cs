@@ -177,14 +177,15 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         }
     }
     /// <summary>
-    /// The reward handler is added after Show and removes itself when it runs, so each shown video
-    /// grants at most one reward.
+    /// The reward handler is added after Show, once even when an earlier video was closed before its
+    /// reward, and removes itself when it runs, so each shown video grants at most one reward.
     /// </summary>
     public void ShowRewardBasedVideo()
     {
         if (rewardBasedVideo.IsLoaded())
         {
             rewardBasedVideo.Show();
+            rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
             rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
             
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads service, not the real plug-in: no ad is fetched. A load always
-// succeeds, a shown ad plays to its end, and, as the real service answers later, every answer comes on
-// the next engine frame. It prints one line where the screen would show an ad.
+// succeeds, a shown ad plays to its end unless a rewarded video is closed early, and, as the real
+// service answers later, every answer comes on the next engine frame. It prints one line where the screen would show an ad.
 using System;
 using GoogleMobileAds.Common;
 using UnityEngine;
@@ -145,14 +145,26 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) => Load(null);
     }
 
-    /// <summary>One rewarded video for the whole app; a shown one rewards and then closes.</summary>
+    /// <summary>
+    /// One rewarded video for the whole app; a shown one rewards and then closes, unless the player
+    /// closes it early: then it closes with no reward.
+    /// </summary>
     public class RewardBasedVideoAd : Ad
     {
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
         public event EventHandler<Reward> OnAdRewarded;
+        /// <summary>Set, the next shown video is closed early by the player.</summary>
+        public bool closedEarly;
 
         public void LoadAd(AdRequest request, string adUnitId) => Load(null);
 
-        protected override void Played() => OnAdRewarded?.Invoke(this, new Reward());
+        protected override void Played()
+        {
+            if (!closedEarly)
+            {
+                OnAdRewarded?.Invoke(this, new Reward());
+            }
+            closedEarly = false;
+        }
     }
 }

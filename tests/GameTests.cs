@@ -170,6 +170,9 @@ public class GameTests
         Run("click gameManagerMt.OpenStore");
         Assert.True(m.buyDim.activeSelf && gameManagerMt.isBlock);
         Assert.False(m.forPLayButton.activeSelf);
+        GoogleMobileAds.Api.RewardBasedVideoAd.Instance.closedEarly = true;
+        Run("click gameManagerMt.ShowRewardButton", "wait 0.1");
+        Assert.Equal("0", m.diamondText.text);
         Run("click gameManagerMt.ShowRewardButton");
         Assert.Equal("100", m.diamondText.text);
         Run("click gameManagerMt.testGetDiamonds");
