@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads service, not the real plug-in: no ad is fetched. A load always
 // succeeds, a shown ad plays to its end unless a rewarded video is closed early, and, as the real
-// service answers later, every answer comes on the next engine frame. It prints one line where the screen would show an ad.
+// service answers later, every answer comes on the next engine frame. It prints one line where the
+// screen would show an ad.
 using System;
 using GoogleMobileAds.Common;
 using UnityEngine;
