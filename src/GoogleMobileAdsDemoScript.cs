@@ -57,7 +57,6 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             RequestRewardBasedVideo();
         }
         RequestInterstitial();
-        AdRequest request = this.CreateAdRequest();
 
         // isOk stops the closed and loaded handlers from being added twice. The video handlers
         // reset it, so a later Start adds them again.
